@@ -1,0 +1,11 @@
+namespace JalveVex.WebControls {
+
+	internal static class FlyDebug {
+
+		public static void Assert(bool condition, int code) {
+			if (!condition) {
+				throw new FlyInternalException(code.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			}
+		}
+	}
+}
