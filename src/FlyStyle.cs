@@ -27,7 +27,7 @@ namespace JalveVex.WebControls
             ImageCategory = imageCategory;
         }
 
-        internal ResourceCategory? ImageCategory { get; private set; }
+        internal ResourceCategory? ImageCategory { get; }
 
         public string WhiteSpace
         {
