@@ -232,9 +232,9 @@ namespace JalveVex.WebControls
         void IFlyStateManager.SetDirty()
         {
             ViewState.SetDirty(true);
-            ((IFlyStateManager) _contentStyle).SetDirty();
-            ((IFlyStateManager) _rowStyle).SetDirty();
-            ((IFlyStateManager) _tableStyle).SetDirty();
+            _contentStyle.SetDirty();
+            _rowStyle.SetDirty();
+            _tableStyle.SetDirty();
         }
 
         #endregion
@@ -279,7 +279,7 @@ namespace JalveVex.WebControls
                    && states[2] == null
                    && states[3] == null
                        ? null
-                       : (object) states;
+                       : states;
         }
 
         /// <summary>
@@ -298,16 +298,16 @@ namespace JalveVex.WebControls
 
         public virtual void CopyFrom(FlyTreeNodeStyle style)
         {
-            _contentStyle.CopyFrom((Style) style._contentStyle);
-            _rowStyle.CopyFrom((Style) style._rowStyle);
-            _tableStyle.CopyFrom((Style) style._tableStyle);
+            _contentStyle.CopyFrom(style._contentStyle);
+            _rowStyle.CopyFrom(style._rowStyle);
+            _tableStyle.CopyFrom(style._tableStyle);
         }
 
         public virtual void MergeWith(FlyTreeNodeStyle style)
         {
-            _contentStyle.MergeWith((Style) style._contentStyle);
-            _rowStyle.MergeWith((Style) style._rowStyle);
-            _tableStyle.MergeWith((Style) style._tableStyle);
+            _contentStyle.MergeWith(style._contentStyle);
+            _rowStyle.MergeWith(style._rowStyle);
+            _tableStyle.MergeWith(style._tableStyle);
         }
 
         public virtual void Reset()
