@@ -46,9 +46,7 @@ namespace JalveVex.WebControls
         #region IEnumerable<FlyStyle> Members
         public IEnumerator<FlyStyle> GetEnumerator()
         {
-            // The non-generic enumerator of the underlying list also implements
-            // IEnumerator<FlyStyle>, so this cast yields a usable enumerator over the flat list.
-            return ((System.Collections.IEnumerable)this).GetEnumerator() as IEnumerator<FlyStyle>;
+            return _plainList.GetEnumerator();
         }
         #endregion
 
