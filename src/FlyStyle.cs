@@ -1,3 +1,4 @@
+using System;
 using System.Web.UI.WebControls;
 
 using JalveVex.WebControls.Resources;
@@ -52,7 +53,7 @@ namespace JalveVex.WebControls
 
         public override bool IsEmpty
         {
-            get { return base.IsEmpty && !IsSet(_whiteSpace) && !IsSet(_backgroundImage) && !IsSet(_padding); }
+            get { return base.IsEmpty && !Array.Exists(_keys, IsSet); }
         }
 
         public override void CopyFrom(Style s)
